@@ -252,6 +252,7 @@ namespace Data
 					if (MissionIndex < predefinedMissions.Length)
 					{
 						missions[i] = predefinedMissions[MissionIndex].Clone;
+						missions[i].Index = i;
 						MissionIndex++;
 					}
 					else

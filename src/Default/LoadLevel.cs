@@ -50,6 +50,8 @@ namespace Default
             instance = FindObjectOfType<LoadLevel>();
             if (instance == null)
                 instance = Instantiate<LoadLevel>(Resources.Load<LoadLevel>("LoadLevel"));
+            // The window lives on through the scene load that it starts, to be hidden by the new scene.
+            DontDestroyOnLoad(instance.gameObject);
         }
 
         public static void Show(string sceneName, bool matchmaking = false)

@@ -11,7 +11,7 @@ namespace Default.Utils
     public static class ConnectionChecker
     {
         static EmptyBehaviour coroutineOwner;
-        static string server = "http://api.timeservice.example/timestamp.php";
+        internal static string server = "http://api.timeservice.example/timestamp.php";
         public static void Check(Action onSuccess = null, Action onFail = null)
         {
             // One persistent object owns the coroutines, since a static class cannot start them.

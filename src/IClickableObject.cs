@@ -1,0 +1,7 @@
+/// <summary>
+/// An object in the scene that reacts when the player clicks it.
+/// </summary>
+public interface IClickableObject
+{
+    void OnClick();
+}
