@@ -4,6 +4,7 @@ using Default.Utils;
 using Dordevel;
 using PlayerInfo;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -17,13 +18,15 @@ public class CurrencyTests : GameTest
         SavePrefs.SetString("update_version", "1.0.2");
         Boot();
         List<string> changes = new List<string>();
-        Money.OnParamChanged.AddListener((param, value) => changes.Add(param + "=" + value));
+        UnityAction<Money.Param, int> record = (param, value) => changes.Add(param + "=" + value);
+        Money.OnParamChanged.AddListener(record);
         Price[] prices = { new Price(Money.Param.Money, 100), 2 * new Price(Money.Param.PremiumMoney, 5) };
 
         Money.Add(prices);
         Money.Add(prices, true);
         Money.Add(-new Price(Money.Param.Money, 11));
         Money.Set(Money.Param.Experience, 42);
+        Money.OnParamChanged.RemoveListener(record);
         Restart();
 
         Assert.Equal(new[] { "Money=" + (start + 100), "PremiumMoney=" + (start + 10), "Money=" + start, "PremiumMoney=" + start, "Money=" + (start - 11), "Experience=42" }, changes);
