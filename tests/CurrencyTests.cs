@@ -105,12 +105,11 @@ public class CurrencyTests : GameTest
     [Fact]
     public void InactiveExperimentsAreOffUntilSetAndNeitherSavedNorReported()
     {
+        ExperimentTracker.SetExperiment(ExperimentTracker.ExperimentType.NoTutorial, true);
+
         Assert.False(ExperimentTracker.GetExperiment(ExperimentTracker.ExperimentType.NoAbility));
         Assert.False(SavePrefs.HasKey("experiment_NoAbility"));
         Assert.DoesNotContain(log, line => line.Contains("experiment_"));
-
-        ExperimentTracker.SetExperiment(ExperimentTracker.ExperimentType.NoTutorial, true);
-
         Assert.True(ExperimentTracker.GetExperiment(ExperimentTracker.ExperimentType.NoTutorial));
         Assert.Equal(1, SavePrefs.GetInt("experiment_NoTutorial"));
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Data;
 using Dordevel;
 using PlayerInfo;
@@ -22,6 +23,8 @@ public class DailyMissionsTests : GameTest
         Assert.Equal(new[] { Goal.Finish, Goal.WinMode, Goal.EarnExperience }, missions.Select(mission => mission.Type));
         Assert.All(missions, mission => Assert.True(mission.IsPredefined));
         Assert.Equal(3, log.Count(line => line.StartsWith("Amplitude event daily_missions_new")));
+        // The editor validates the asset after an edit; its four scripted templates are no slots.
+        typeof(DailyMissions).GetMethod("OnValidate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(DailyMissions.Instance, null);
 
         missions[2].Progress = 40;
         missions[0].IsClaimed = true;

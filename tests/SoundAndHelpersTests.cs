@@ -15,6 +15,11 @@ public class SoundTests : GameTest
     [Fact]
     public void SoundsPlayIn2DOr3DMusicLoopsAndLevelsAreKept()
     {
+        PlayerPrefs.SetFloat("soundLevel", 0.4f);
+        PlayerPrefs.SetFloat("musicLevel", 0.6f);
+        SoundManager manager = new GameObject("SoundManager").AddComponent<SoundManager>();
+        Assert.Equal((0.4f, 0.6f * 0.33f), (manager.Sources.list[0].volume, manager.MusicSource.volume));
+
         AudioSource click = SoundManager.Play("ButtonClick");
         AudioSource placed = SoundManager.Play(new SoundName { Name = "ButtonClick" }, new Vector3(1, 2, 3));
         SoundManager.PlayMusic("Menu_music");
@@ -25,7 +30,6 @@ public class SoundTests : GameTest
         Assert.Equal(("ButtonClick", 0f), (click.clip.name, click.spatialBlend));
         Assert.Equal((1f, 3f), (placed.spatialBlend, placed.transform.position.z));
         Assert.Equal(0.5f, click.volume);
-        SoundManager manager = UnityEngine.Object.FindObjectOfType<SoundManager>();
         Assert.Equal(("Menu_music", true), (manager.MusicSource.clip.name, manager.MusicSource.isPlaying));
         Assert.Equal(0.9f * 0.33f, manager.MusicSource.volume);
         SoundManager.StopMusic();
@@ -127,12 +131,13 @@ public class HelpersTests : GameTest
     }
 
     [Theory]
-    [InlineData(FollowText.Side.Right, TextAnchor.MiddleCenter, 145f, 150f)]
+    [InlineData(FollowText.Side.Right, TextAnchor.MiddleCenter, 45f, 50f)]
+    [InlineData(FollowText.Side.Right, TextAnchor.MiddleCenter, 35f, 40f, true)]
     [InlineData(FollowText.Side.Right, TextAnchor.UpperLeft, 85f, 95f)]
-    [InlineData(FollowText.Side.Left, TextAnchor.LowerCenter, 55f, 50f)]
+    [InlineData(FollowText.Side.Left, TextAnchor.LowerCenter, -45f, -50f)]
     [InlineData(FollowText.Side.Left, TextAnchor.MiddleLeft, 5f, 5f)]
     [InlineData(FollowText.Side.Left, TextAnchor.MiddleRight, -85f, -95f)]
-    public void FollowTextSitsBesideTheTextForEachSideAndAlignment(FollowText.Side side, TextAnchor alignment, float x, float xWithOneMoreCharacter)
+    public void FollowTextSitsBesideTheTextForEachSideAndAlignment(FollowText.Side side, TextAnchor alignment, float x, float xWithOneMoreCharacter, bool center = false)
     {
         RectTransform textRect = new GameObject("Text").AddComponent<RectTransform>();
         textRect.sizeDelta = new Vector2(200, 30);
@@ -142,8 +147,10 @@ public class HelpersTests : GameTest
         GameObject icon = new GameObject("Icon");
         icon.SetActive(false);
         RectTransform iconRect = icon.AddComponent<RectTransform>();
+        iconRect.sizeDelta = new Vector2(20, 20);
         FollowText follow = icon.AddComponent<FollowText>();
         follow.side = side;
+        follow.moveTextToCenter = center;
         EngineLoop.Wire(follow, "text", text);
         icon.SetActive(true);
 

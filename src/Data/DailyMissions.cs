@@ -432,8 +432,9 @@ namespace Data
 				{
 					progress = Mathf.Clamp(value, 0, ProgressMax);
 
-					// The implicit Unity bool check guards against a missing or destroyed asset.
-					if (DailyMissions.Instance)
+					// The implicit Unity bool check guards against a missing or destroyed asset; a
+					// scripted template is no slot, so its changes are not announced.
+					if (DailyMissions.Instance && !DailyMissions.Instance.predefinedMissions.Contains(this))
 					{
 						DailyMissions.Instance.OnMissionChanged.Invoke(Index);
 					}
@@ -468,7 +469,7 @@ namespace Data
 				{
 					isClaimed = value;
 
-					if (DailyMissions.Instance)
+					if (DailyMissions.Instance && !DailyMissions.Instance.predefinedMissions.Contains(this))
 					{
 						DailyMissions.Instance.OnMissionChanged.Invoke(Index);
 					}

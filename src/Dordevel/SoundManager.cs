@@ -17,7 +17,6 @@ namespace Dordevel
         private static float _musicVolume;
         private void Awake()
         {
-            GenerateManager();
             MusicSource = new GameObject("MusicSource").AddComponent<AudioSource>();
             MusicSource.transform.parent = transform;
             MusicSource.playOnAwake = false;
@@ -35,6 +34,7 @@ namespace Dordevel
                 source.maxDistance = 1000;
                 Sources.list.Add(source);
             }
+            GenerateManager();
             DontDestroyOnLoad(gameObject);
         }
         /// <summary>

@@ -16,7 +16,10 @@ namespace Default.Utils
         {
             // One persistent object owns the coroutines, since a static class cannot start them.
             if (coroutineOwner == null)
+            {
                 coroutineOwner = new GameObject("connectionChecker").AddComponent<EmptyBehaviour>();
+                UnityEngine.Object.DontDestroyOnLoad(coroutineOwner.gameObject);
+            }
 
             coroutineOwner.StartCoroutine(CheckCoroutine(onSuccess, onFail));
         }

@@ -62,11 +62,11 @@ namespace Default.Utils
         }
 
         /// <summary>
-        /// Does not update the Amplitude property. Calling it before Init means Init will later
-        /// overwrite the in-memory value.
+        /// Does not update the Amplitude property.
         /// </summary>
         public static void SetExperiment(ExperimentType type, bool state)
         {
+            Init();
             string savePref = "experiment_" + type;
             SavePrefs.SetInt(savePref, state ? 1 : 0);
             SavePrefs.Save();

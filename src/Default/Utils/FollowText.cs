@@ -27,7 +27,8 @@ namespace Default.Utils
 
         private void Start()
         {
-            if (text != null)
+            // Once SetIcon has run from OnEnable, the text may be shifted already: keep the original.
+            if (text != null && textRT == null)
             {
                 textRT = text.GetComponent<RectTransform>();
                 m_TextAnchoredPostion = new Vector2(textRT.anchoredPosition.x, textRT.anchoredPosition.y);
@@ -58,7 +59,7 @@ namespace Default.Utils
             // textRT stays null.
             if (textRT == null)
                 Start();
-            if (textRT.rect.width == 0)
+            if (textRT == null || textRT.rect.width == 0)
                 return;//return if TEXT is empty or not initilized
 
             m_TextWidth = text.preferredWidth;
@@ -74,9 +75,10 @@ namespace Default.Utils
                 if (text.alignment == TextAnchor.MiddleCenter || text.alignment == TextAnchor.LowerCenter || text.alignment == TextAnchor.UpperCenter)
                 {
                     // For centred text the right edge sits at half the preferred width from the
-                    // text centre. E.g. a width-200 rect with pivot 0.5, text width 80 and spacing
-                    // 5 gives 100 + 40 + 5 = 145 plus the text x.
-                    RT.anchoredPosition = new Vector2(textRT.rect.width * (1 - textRT.pivot.x) + m_TextWidth / 2 + spacing +
+                    // text centre, which is width * (0.5 - pivot) from the text x. E.g. a width-200
+                    // rect with pivot 0.5, text width 80 and spacing 5 gives 0 + 40 + 5 = 45 plus
+                    // the text x.
+                    RT.anchoredPosition = new Vector2(textRT.rect.width * (0.5f - textRT.pivot.x) + m_TextWidth / 2 + spacing +
                                                       textRT.anchoredPosition.x, RT.anchoredPosition.y);
                 }
                 if (text.alignment == TextAnchor.MiddleLeft || text.alignment == TextAnchor.LowerLeft || text.alignment == TextAnchor.UpperLeft)
@@ -94,7 +96,7 @@ namespace Default.Utils
                 RT.pivot = new Vector2(1, RT.pivot.y);
                 if (text.alignment == TextAnchor.MiddleCenter || text.alignment == TextAnchor.LowerCenter || text.alignment == TextAnchor.UpperCenter)
                 {
-                    RT.anchoredPosition = new Vector2(textRT.rect.width * textRT.pivot.x - m_TextWidth / 2 - spacing +
+                    RT.anchoredPosition = new Vector2(textRT.rect.width * (0.5f - textRT.pivot.x) - m_TextWidth / 2 - spacing +
                                                       textRT.anchoredPosition.x, RT.anchoredPosition.y);
                 }
                 if (text.alignment == TextAnchor.MiddleLeft || text.alignment == TextAnchor.LowerLeft || text.alignment == TextAnchor.UpperLeft)
