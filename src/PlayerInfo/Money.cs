@@ -55,12 +55,12 @@ namespace PlayerInfo
 		public static void Add(Param key, int value)
 		{
 			// Balances clamp at zero instead of going negative.
-			int resultingParunt = _values[key].Value + value;
-			if (resultingParunt < 0)
+			int resultingAmount = _values[key].Value + value;
+			if (resultingAmount < 0)
 			{
-				resultingParunt = 0;
+				resultingAmount = 0;
 			}
-			Set(key, resultingParunt);
+			Set(key, resultingAmount);
 		}
 
 		public static bool Check(Param key, int value)
