@@ -45,7 +45,7 @@ namespace Data
 		
 		private const string keyMissionIndex = "DailyMissions_MissionIndex";
 		
-		private const string keyTimeToRefresh = "DailyMissions_TimeOfRefresh";
+		private const string keyTimeOfRefresh = "DailyMissions_TimeOfRefresh";
 
 		public readonly UnityEvent<int> OnMissionChanged = new Default.Utils.Event<int>();
 
@@ -159,13 +159,13 @@ namespace Data
 				DateTime result;
 				// A missing or unparsable value yields DateTime.MinValue, so the first check
 				// always counts as needing a refresh.
-				return DateTime.TryParse(SavePrefs.GetString(keyTimeToRefresh, string.Empty), out result) ? result : DateTime.MinValue;
+				return DateTime.TryParse(SavePrefs.GetString(keyTimeOfRefresh, string.Empty), out result) ? result : DateTime.MinValue;
 			}
 			set
 			{
 				// Stored with the current culture's ToString and read back with TryParse, so both
 				// use the same culture.
-				SavePrefs.SetString(keyTimeToRefresh, value.ToString());
+				SavePrefs.SetString(keyTimeOfRefresh, value.ToString());
 			}
 		}
 
