@@ -62,7 +62,6 @@ namespace Data
 			}
 		}
 
-		// Min 1, Max 5
 		[SerializeField, Range(1, 5)]
 		private int missionsPerDay = 2;
 
@@ -349,7 +348,6 @@ namespace Data
 			[SerializeField]
 			private Goal type;
 
-			// Min 0, Max 1000
 			[SerializeField, Range(0, 1000)]
 			private int progressMax = 1;
 
@@ -642,11 +640,9 @@ namespace Data
 			[SerializeField]
 			private Color iconBackgroundColor;
 
-			// Min 1, Max 1000
 			[SerializeField, Range(1, 1000)]
 			private int amountEasy = 10;
 
-			// Min 1, Max 1000
 			[SerializeField, Range(1, 1000)]
 			private int amountHard = 10;
 
