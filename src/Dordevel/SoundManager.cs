@@ -109,17 +109,17 @@ namespace Dordevel
         }
         public static AudioSource Play(AudioClip sound, bool loop = false)
         {
-            AudioSource clip = GetSource();
-            if (clip == null)
+            AudioSource source = GetSource();
+            if (source == null)
                 return null;
-            clip.spatialBlend = 0;
-            clip.loop = loop;
-            clip.clip = sound;
+            source.spatialBlend = 0;
+            source.loop = loop;
+            source.clip = sound;
             if (!loop)
-                DOVirtual.DelayedCall(clip.clip.length + 0.1f, () => clip.gameObject.SetActive(false), true);
-            clip.gameObject.SetActive(true);
-            clip.Play();
-            return clip;
+                DOVirtual.DelayedCall(source.clip.length + 0.1f, () => source.gameObject.SetActive(false), true);
+            source.gameObject.SetActive(true);
+            source.Play();
+            return source;
         }
         public static AudioSource Play(string name, bool loop = false)
         {
@@ -135,20 +135,20 @@ namespace Dordevel
 
         public static AudioSource Play(AudioClip sound, Vector3 position, bool loop = false)
         {
-            AudioSource clip = GetSource();
-            if (clip == null)
+            AudioSource source = GetSource();
+            if (source == null)
                 return null;
-            clip.transform.position = position;
+            source.transform.position = position;
             // spatialBlend 1 makes the sound fully 3D, heard between minDistance 10 and
             // maxDistance 1000.
-            clip.spatialBlend = 1;
-            clip.loop = loop;
-            clip.clip = sound;
+            source.spatialBlend = 1;
+            source.loop = loop;
+            source.clip = sound;
             if (!loop)
-                DOVirtual.DelayedCall(clip.clip.length + 0.1f, ()=>clip.gameObject.SetActive(false), true);
-            clip.gameObject.SetActive(true);
-            clip.Play();
-            return clip;
+                DOVirtual.DelayedCall(source.clip.length + 0.1f, ()=>source.gameObject.SetActive(false), true);
+            source.gameObject.SetActive(true);
+            source.Play();
+            return source;
         }
 
         public static AudioSource Play(string name, Vector3 position, bool loop = false)
