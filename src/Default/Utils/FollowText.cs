@@ -31,7 +31,7 @@ namespace Default.Utils
             if (text != null && textRT == null)
             {
                 textRT = text.GetComponent<RectTransform>();
-                m_TextAnchoredPostion = new Vector2(textRT.anchoredPosition.x, textRT.anchoredPosition.y);
+                m_TextAnchoredPostion = textRT.anchoredPosition;
                 RT = GetComponent<RectTransform>();
                 SetIcon();
             }
