@@ -22,13 +22,13 @@ namespace Default.Updates
         public static void Check()
         {
             string currentVersion = SavePrefs.GetString(savePref, defaultVersion, true);
-            bool playing = false;
+            bool applied = false;
             // Restarts the search after each applied upgrade so chains like A→B→C run in sequence.
             // Saving after each step means a crash keeps the finished ones.
             do
             {
-                playing = false;
-                for(int i = 0; i < updates.Length && !playing; i++)
+                applied = false;
+                for(int i = 0; i < updates.Length && !applied; i++)
                 {
                     if(updates[i].From == currentVersion)
                     {
@@ -37,11 +37,11 @@ namespace Default.Updates
                         currentVersion = updates[i].To;
                         SavePrefs.SetString(savePref, currentVersion, true);
                         SavePrefs.Save();
-                        playing = true;
+                        applied = true;
                     }
                 }
             }
-            while (playing);
+            while (applied);
             
             // Finally stamps the running app version, so on the next launch no upgrade matches
             // unless it starts from that version.
